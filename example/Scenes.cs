@@ -82,7 +82,7 @@ public static partial class Scenes
         {
             var item = Btn(n, mm.MainMenu_panel, calls[i]).gameObject;
             Tween(item);
-            item.AddComponent<PlayUIAnim>().delay = 0.2f * (i + 1);
+            item.AddComponent<PlayUIAnim>().delay = 0.15f * (i + 1);
             return item;
         }).ToArray();
         mm.MM_Graphics_panel = GraphicsPanel("GraphicsPanel", canvas, click);
