@@ -402,6 +402,8 @@ public class EnemyAI_Alternate : MonoBehaviour {
     {
         if (alertPartnersAfter == AlertPartnersAfter.Both || alertPartnersAfter == AlertPartnersAfter.PlayerDetected)
         {
+            // Set before the loop, so partners that alert back during it don't call again.
+            partnersAlerted = true;
             for (int i = 0; i < partners.Length; i++)
             {
                 if (partners[i].GetComponent<EnemyAI_Alternate>() != null)
@@ -409,8 +411,6 @@ public class EnemyAI_Alternate : MonoBehaviour {
                     partners[i].GetComponent<EnemyAI_Alternate>().PlayerDetected();
                 }
             }
-            // Set after the loop, so partners that alert back during it call again.
-            partnersAlerted = true;
         }
     }
 
@@ -527,12 +527,6 @@ public class EnemyAI_Alternate : MonoBehaviour {
         }
 
 
-        if (levelFailIfKilled == true)
-        {
-            // Level failure starts on any hit, not only the fatal one.
-            gameManager.StartCoroutine("LevelFailedTransition", 1f);
-        }
-
         animator.SetBool("StartAnim", false);
         if (partnersAlerted == false)
         {
@@ -566,9 +560,8 @@ public class EnemyAI_Alternate : MonoBehaviour {
         }
         else
         {
-            // Passes a new enumerator rather than the running one, so the string-started punching
-            // coroutine is not stopped by this call.
-            StopCoroutine(StartPunching());
+            // Stopped by the name it was started with, so the running punches end.
+            StopCoroutine("StartPunching");
             hitting = false;
             // Clamps overshoot, e.g. 30 health hit for 1000 becomes 0, not -970.
             hm.health = 0;
@@ -579,6 +572,12 @@ public class EnemyAI_Alternate : MonoBehaviour {
             {
                 isDead = true;
                 gameObject.tag = "Untagged";
+
+                if (levelFailIfKilled == true)
+                {
+                    // Level failure starts on the fatal hit only.
+                    gameManager.StartCoroutine("LevelFailedTransition", 1f);
+                }
 
                 if (incrementEnemiesKilled)
                 {

@@ -217,6 +217,7 @@ public class GameManager : MonoBehaviour{
 	}
 
 	public void DisableStaminaRecovery(){
+		player.GetComponent<vThirdPersonMotor> ().staminaRecovery = 0f;
 	}
 
 	/// <summary>

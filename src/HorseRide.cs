@@ -20,8 +20,7 @@ public class HorseRide : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Turns off every MonoBehaviour on the horse, this one included, so its trigger callbacks stop
-	/// while riding is disabled.
+	/// Turns off every MonoBehaviour on the horse, this one included.
 	/// </summary>
 	public void EnableDisableRide(bool val){
 		gameObject.GetComponent<Rigidbody> ().isKinematic =!val;

@@ -60,7 +60,7 @@ public class PlayerDetected : MonoBehaviour {
 		else if (visionType == VisionType.Camera)
 		{
 			// Camera vision fails the level after a delay; caughtText must be assigned here.
-			GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailed",1f);
+			GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailedTransition",1f);
 			caughtText.SetActive(true);
 
 			// Static cameras without AICharacterControl just disable themselves.
@@ -79,7 +79,7 @@ public class PlayerDetected : MonoBehaviour {
 		{
 
 			// RunOnSight stays active, so it can fire again on the next physics step.
-			GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailed",2f);
+			GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailedTransition",2f);
 
 			if (caughtText)
 			{
