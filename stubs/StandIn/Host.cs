@@ -120,7 +120,16 @@ namespace StandIn
             StopCoroutines(c => !c.owner.gameObject.activeInHierarchy);
         }
 
-        internal static MethodInfo Method(Type t, string name, int args)
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+
+        internal static MethodInfo Method(Type type, string name, int args)
+        {
+            MethodInfo found;
+            if (!methods.TryGetValue((type, name, args), out found)) methods[(type, name, args)] = found = Lookup(type, name, args);
+            return found;
+        }
+
+        static MethodInfo Lookup(Type t, string name, int args)
         {
             for (; t != null; t = t.BaseType)
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
