@@ -294,7 +294,7 @@ namespace StandIn
                     var ft = f.FieldType;
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(ft)) continue;
                     object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
-                        : ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && depth < 7 && ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
+                        : ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft) && depth < 7 && ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
                     if (v == null) continue;
                     if (!(v is string) && !(v is Array)) Fill(v, depth + 1);
                     f.SetValue(target, v);
