@@ -63,22 +63,9 @@ public static partial class Scenes
         Label("Story", talkPanel, "").gameObject.AddComponent<AutoType>();
         Btn("Next", talkPanel, () => talk.NextStory());
 
-        uic.Pause_Panel = Ui("PausePanel", ui);
-        Tween(uic.Pause_Panel);
-        Btn("Resume", uic.Pause_Panel, () => uic.PauseGame(1));
-        Btn("Restart", uic.Pause_Panel, uic.Restart);
-        Btn("Menu", uic.Pause_Panel, uic.GoToMM);
-        uic.LevelComplete_Panel = Ui("LevelCompletePanel", ui);
-        Tween(uic.LevelComplete_Panel);
-        Label("Complete", uic.LevelComplete_Panel, "Level complete");
-        Btn("NextLevel", uic.LevelComplete_Panel, uic.NextLevelLoad);
-        Btn("Restart", uic.LevelComplete_Panel, uic.Restart);
-        Btn("Menu", uic.LevelComplete_Panel, uic.GoToMM);
-        uic.LevelFailed_Panel = Ui("LevelFailedPanel", ui);
-        Tween(uic.LevelFailed_Panel);
-        Label("Failed", uic.LevelFailed_Panel, "Level failed");
-        Btn("Restart", uic.LevelFailed_Panel, uic.Restart);
-        Btn("Menu", uic.LevelFailed_Panel, uic.GoToMM);
+        uic.Pause_Panel = Panel("PausePanel", ui, uic, Btn("Resume", null, () => uic.PauseGame(1)));
+        uic.LevelComplete_Panel = Panel("LevelCompletePanel", ui, uic, Label("Complete", null, "Level complete"), Btn("NextLevel", null, uic.NextLevelLoad));
+        uic.LevelFailed_Panel = Panel("LevelFailedPanel", ui, uic, Label("Failed", null, "Level failed"));
         uic.loading_Panel = Ui("Loading", ui, false);
         Label("LoadingText", uic.loading_Panel, "Loading...");
 
@@ -202,6 +189,17 @@ public static partial class Scenes
 
         uic.fade_panel = Ui("Fade", ui);
         Tween(uic.fade_panel, true);
+    }
+
+    /// <summary>A hidden tweened panel with its own items, then Restart and Menu.</summary>
+    static GameObject Panel(string name, GameObject ui, UIController uic, params Component[] items)
+    {
+        var panel = Ui(name, ui);
+        Tween(panel);
+        foreach (var item in items) item.transform.SetParent(panel.transform);
+        Btn("Restart", panel, uic.Restart);
+        Btn("Menu", panel, uic.GoToMM);
+        return panel;
     }
 
     static EventTriggerSystem Point(string name, Vector3 position, EventTriggerSystem.PointType type, GameObject panel)

@@ -2,14 +2,10 @@
 // components, Inspector values and the wiring of buttons. Art is left blank.
 using System;
 using System.Linq;
-using Invector.CharacterController;
 using StandIn;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityStandardAssets.Cameras;
-using UnityStandardAssets.Characters.ThirdPerson;
 
 public static partial class Scenes
 {

@@ -67,8 +67,9 @@ namespace StandIn
             Each("LateUpdate");
             foreach (var cam in objects.Where(o => o.activeInHierarchy && o.GetComponent<Camera>() && o.GetComponent<Camera>().enabled).ToList())
             {
-                Send(cam, "OnPreRender", null, false);
-                Send(cam, "OnPostRender", null, false);
+                var scripts = cam.GetComponents<MonoBehaviour>().Where(b => b.enabled).ToList();
+                foreach (var b in scripts) Call(b, "OnPreRender");
+                foreach (var b in scripts) Call(b, "OnPostRender");
             }
             foreach (var o in doomed.ToList()) Doom(o);
             doomed.Clear();
@@ -171,7 +172,7 @@ namespace StandIn
         }
 
         /// <summary>SendMessage: every script of the object that has the method gets it, enabled or not.</summary>
-        public static void Send(GameObject o, string message, object value, bool requireReceiver = true)
+        public static void Send(GameObject o, string message, object value)
         {
             bool received = false;
             foreach (var b in o.GetComponents<MonoBehaviour>())
@@ -181,7 +182,7 @@ namespace StandIn
                 received = true;
                 Invoke(b, m, value);
             }
-            if (!received && requireReceiver) Debug.LogError("SendMessage " + message + " has no receiver!");
+            if (!received) Debug.LogError("SendMessage " + message + " has no receiver!");
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)

@@ -48,9 +48,9 @@ namespace UnityEngine
             transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transform.gameObject = this;
             components.Add(transform);
+            Host.objects.Add(this);
             foreach (var t in types)
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-            Host.objects.Add(this);
         }
 
         public GameObject gameObject { get { return this; } }
