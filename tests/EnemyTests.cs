@@ -178,7 +178,7 @@ public class EnemyTests : HostTest
         Assert.Equal(1, gm.Levels[0].enemiesDefeated);
         Assert.Equal(1, killed);
         Assert.True(Obj("LootBag(Clone)").activeSelf);
-        Assert.False(Obj("radarSprite").activeInHierarchy && Obj("radarSprite").transform.parent == guard.transform);
+        Assert.False(guard.transform.Find("radarSprite").gameObject.activeSelf);
         Assert.False(guard.rightforearm.GetComponent<BoxCollider>().enabled || guard.rightforearm.GetComponent<HitCheck>().enabled);
         Assert.False(guard.enabled || guard.nma.enabled || guard.GetComponent<AICharacterControl>().enabled || guard.GetComponent<CapsuleCollider>().enabled);
         Assert.True(guard.GetComponent<Animator>().GetBool("Dead"));
