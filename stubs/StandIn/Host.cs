@@ -37,7 +37,7 @@ namespace StandIn
             loadedLevel = buildIndex;
             scenes[buildIndex]();
             playing = true;
-            foreach (var o in objects.Where(o => o.transform.parent == null).ToList()) Wake(o);
+            foreach (var o in Roots()) Wake(o);
         }
 
         public static void Run(float seconds)
