@@ -151,7 +151,7 @@ public class EnemyAI_Alternate : MonoBehaviour {
 
 
         // Optimized NPCs start frozen: no physics, no steering, no navigation and no animation
-        // until PlayerDetected turns the Rigidbody and AICharacterControl back on.
+        // until PlayerDetected switches them all back on.
         if (Optimized_AI == OPTIMIZED_AI.YES)
         {
             GetComponent<Rigidbody>().isKinematic = true;
@@ -432,8 +432,10 @@ public class EnemyAI_Alternate : MonoBehaviour {
             gameObject.tag = "Enemy";  //change tag from "NPC" to "Enemy" if the NPC is alerted
             animator.SetBool("StartAnim", false);
 
-            // Undoes the kinematic setting made for optimized NPCs.
+            // Undoes the freeze made for optimized NPCs (AICharacterControl is turned on below).
             GetComponent<Rigidbody>().isKinematic = false;
+            nma.enabled = true;
+            animator.enabled = true;
 
             if (GetComponent<RunCirclesNavMesh>())
             {

@@ -103,19 +103,19 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void G8_IdleWatchRunToPointAndTheFrozenOptimizedGuard()
+    public void G8_IdleWatchRunToPointAndTheOptimizedGuardFrozenUntilDetected()
     {
-        Level(1);
+        var gm = Level(1);
         var guard = Guard("Guard1");
         guard.Optimized_AI = EnemyAI_Alternate.OPTIMIZED_AI.YES;
         Do("wait 1");
         Assert.True(guard.GetComponent<Rigidbody>().isKinematic);
         Assert.False(guard.GetComponent<AICharacterControl>().enabled || guard.nma.enabled || guard.GetComponent<Animator>().enabled);
-        var before = guard.transform.position;
-        Do("send Guard1 PlayerDetected", "wait 1");
+        gm.player.transform.position = guard.transform.position + new Vector3(0, 0, -3);
+        Do("send Guard1 PlayerDetected", "wait 6");
         Assert.False(guard.GetComponent<Rigidbody>().isKinematic);
-        Assert.True(guard.GetComponent<AICharacterControl>().enabled);
-        Assert.Equal(before, guard.transform.position);
+        Assert.True(Vector3.Distance(guard.transform.position, gm.player.transform.position) < 1f);
+        Assert.True(guard.inFightingStance && guard.GetComponent<Animator>().enabled && guard.GetComponent<Animator>().GetBool("PunchA"));
 
         Do("send Guard2 PlayerDetected", "send Guard2 IdleWatch");
         var watcher = Guard("Guard2");
