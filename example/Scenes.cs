@@ -100,6 +100,7 @@ public static partial class Scenes
         mm.chapterNo_UI = Label("ChapterNo", mm.LevelSelection_panel, mm.chapterNo[0]);
         mm.chapterTitle_UI = Label("ChapterTitle", mm.LevelSelection_panel, mm.chapterTitle[0]);
         mm.chapterDescription_UI = Label("ChapterDescription", mm.LevelSelection_panel, mm.chapterDescription[0]);
+        mm.currentSelectedLevel = 1;
         mm.Levels_Button = Enumerable.Range(1, 8).Select(n => Btn("Level" + n, mm.LevelSelection_panel, () => mm.SelectChapter(n), false).gameObject).ToArray();
         Btn("Start", mm.LevelSelection_panel, mm.LoadLevel);
         Btn("Back", mm.LevelSelection_panel, mm.BackToMM);

@@ -121,6 +121,12 @@ public class MenuTests : HostTest
         Do("wait 1.5");
         Assert.Equal(3, PlayerPrefs.GetInt("CurrentLevel"));
         Assert.Equal(1, Host.loadedLevel);
+
+        Menu(returning: true);
+        Do("send MainMenuController LoadLevel", "wait 17");
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentLevel"));
+        Assert.True(Obj("Player").activeSelf);
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
