@@ -51,8 +51,6 @@ public static partial class Scenes
         Btn("Dismount", uic.HorseUI, () => gm.MountDismountHorse(false));
 
         uic.CutScene_Samaan = Ui("CutsceneProps", ui);
-        Btn("NextCutscene", uic.CutScene_Samaan, cm.NextCutScene_DirectCall);
-        Btn("SkipCutscene", uic.CutScene_Samaan, () => uic.StartCoroutine("ShowBriefPanel"));
         var caught = Label("CaughtText", ui, "You have been seen!", false).gameObject;
         uic.BuyShop_Panel = Ui("ShopPanel", ui, false);
         var shopMessage = Label("ShopMessage", uic.BuyShop_Panel, "");
@@ -105,12 +103,17 @@ public static partial class Scenes
         gm.HorseHelpTransform = New("HorseHelpTransform", null).transform;
         gm.PlayerHelpTransform = New("PlayerHelpTransform", null).transform;
 
-        // Cutscenes: level 4 has three scenes and two captions.
-        cm.CutSceneParent = New("Cutscenes", null);
+        // Cutscenes: level 4 has three scenes and two captions. Each scene holds its own buttons:
+        // Skip, and Next where another scene follows.
+        cm.CutSceneParent = Ui("Cutscenes", null);
         New("CutsceneCamera", cm.CutSceneParent, typeof(Camera)).tag = "MainCamera";
         cm.cutscene = Enumerable.Range(1, 8).Select(n => new CutScene { cutScenes = new GameObject[0], cutSceneTexts = new GameObject[0] }).ToArray();
-        cm.cutscene[3].cutScenes = Enumerable.Range(1, 3).Select(k => New("Cutscene" + k, cm.CutSceneParent)).ToArray();
-        foreach (var scene in cm.cutscene[3].cutScenes) scene.SetActive(false);
+        cm.cutscene[3].cutScenes = Enumerable.Range(1, 3).Select(k => Ui("Cutscene" + k, cm.CutSceneParent, false)).ToArray();
+        foreach (var scene in cm.cutscene[3].cutScenes)
+        {
+            if (scene != cm.cutscene[3].cutScenes[^1]) Btn("NextCutscene", scene, cm.NextCutScene_DirectCall);
+            Btn("SkipCutscene", scene, () => uic.StartCoroutine("ShowBriefPanel"));
+        }
         cm.cutscene[3].cutSceneTexts = new[] { "The caravan leaves at dawn.", "Its guards never sleep." }.Select((c, k) => Label("Caption" + (k + 1), ui, c).gameObject).ToArray();
         foreach (var caption in cm.cutscene[3].cutSceneTexts) Tween(caption);
 

@@ -76,6 +76,7 @@ public class GameTests : HostTest
         var gm = Level(1);
         Do("wait 0.6");
         Assert.True(Shown("Level1Title"));
+        Assert.DoesNotContain("Cutscene", Example.Show());
         Do("wait 3");
         Assert.False(Shown("Level1Title"));
         Assert.False(gm.player.activeSelf);
@@ -114,11 +115,15 @@ public class GameTests : HostTest
         Assert.True(Shown("Caption1"));
         Do("wait 6");
         Assert.False(Shown("Caption1"));
+        Do("click NextCutscene", "wait 9");
+        Assert.True(Obj("Cutscene3").activeSelf);
+        Assert.DoesNotContain("[NextCutscene]", Example.Show());
         Do("click SkipCutscene", "wait 1");
-        Assert.False(Obj("Cutscene2").activeSelf || Obj("Cutscenes").activeSelf || Obj("CutsceneProps").activeSelf);
+        Assert.False(Obj("Cutscene3").activeSelf || Obj("Cutscenes").activeSelf || Obj("CutsceneProps").activeSelf);
         Assert.True(gm.player.activeSelf && gm.playerCam.activeSelf && Obj("OnFootUI").activeSelf);
         Do("wait 2");
         Assert.True(Shown("Level4Objective"));
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
