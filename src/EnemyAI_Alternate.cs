@@ -134,14 +134,6 @@ public class EnemyAI_Alternate : MonoBehaviour {
         animator = GetComponent<Animator>();
         hm = GetComponent<HealthManager>();
 
-        // Runs after the component lookups because PlayerDetected uses animator, meleeWeapons and
-        // nma.
-        if (NPCState == NPC_STATE.Player_Detected)
-        {
-            PlayerDetected();
-        }
-
-
         if (startAnim != string.Empty)
         {
             animator.SetBool("StartAnim", true);
@@ -177,6 +169,13 @@ public class EnemyAI_Alternate : MonoBehaviour {
             // Fists need to get much closer than a weapon, whose range sets the stopping distance
             // when equipped.
             nma.stoppingDistance = 0.3f;
+        }
+
+        // Runs last, so the weapon list is filled and the start animation, the optimized freeze
+        // and the 0.3 stop distance set above don't undo the detection.
+        if (NPCState == NPC_STATE.Player_Detected)
+        {
+            PlayerDetected();
         }
 
     }
@@ -397,10 +396,11 @@ public class EnemyAI_Alternate : MonoBehaviour {
 
     /// <summary>
     /// Only partners carrying EnemyAI_Alternate react; partners[] must hold no null entries.
+    /// Killed alerts them once this enemy is dead, PlayerDetected before, Both either way.
     /// </summary>
     public void AlertPartners()
     {
-        if (alertPartnersAfter == AlertPartnersAfter.Both || alertPartnersAfter == AlertPartnersAfter.PlayerDetected)
+        if (alertPartnersAfter == AlertPartnersAfter.Both || alertPartnersAfter == (isDead ? AlertPartnersAfter.Killed : AlertPartnersAfter.PlayerDetected))
         {
             // Set before the loop, so partners that alert back during it don't call again.
             partnersAlerted = true;
@@ -481,14 +481,18 @@ public class EnemyAI_Alternate : MonoBehaviour {
 
 
     /// <summary>
-    /// Stops chasing and resumes patrolling if a RunCirclesNavMesh is present; re-enabling it
-    /// resets the route to waypoint 0.
+    /// Stops chasing and attacking and resumes patrolling if a RunCirclesNavMesh is present;
+    /// re-enabling it resets the route to waypoint 0.
     /// </summary>
     public void IdleWatch()
     {
         if (isDead == false)
         {
             NPCState = NPC_STATE.Idle_Watch;
+            playerDetected = false;
+            inFightingStance = false;
+            StopCoroutine("StartPunching");
+            StopCoroutine("StartMeleeAttack");
             animator.SetBool("StartAnim", true);
             GetComponent<AICharacterControl>().target = null;
             nma.speed = 0;
@@ -574,6 +578,11 @@ public class EnemyAI_Alternate : MonoBehaviour {
             {
                 isDead = true;
                 gameObject.tag = "Untagged";
+
+                if (partnersAlerted == false)
+                {
+                    AlertPartners();
+                }
 
                 if (levelFailIfKilled == true)
                 {

@@ -58,11 +58,15 @@ public class Shop
             // Repair armor
             if (itemName == "RepairArmor" && gm.cash >= 25)
             {
-                // Adds a flat 25 per call while armour is below 100. For example, 50 becomes 75
-                // and the HUD fill shows 0.75.
+                // Adds a flat 25 per call while armour is below 100, kept at 100 at most. For
+                // example, 50 becomes 75 and the HUD fill shows 0.75; 90 becomes 100.
                 if (ps.hasArmor && ps.GetComponent<vThirdPersonMotor>().currentArmor < 100f)
                 {
                     ps.GetComponent<vThirdPersonMotor>().currentArmor = ps.GetComponent<vThirdPersonMotor>().currentArmor + 25f;
+                    if (ps.GetComponent<vThirdPersonMotor>().currentArmor > 100f)
+                    {
+                        ps.GetComponent<vThirdPersonMotor>().currentArmor = 100f;
+                    }
                     gm.uicontroller.HUD.GetComponent<vHUDController>().ArmorFill.fillAmount = ps.GetComponent<vThirdPersonMotor>().currentArmor / 100f;
                     PlayerPrefs.SetFloat("CurrentArmor", ps.GetComponent<vThirdPersonMotor>().currentArmor);
                     gm.ReduceCash(25);

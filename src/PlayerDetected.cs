@@ -78,7 +78,6 @@ public class PlayerDetected : MonoBehaviour {
 		else if (visionType == VisionType.RunOnSight)
 		{
 
-			// RunOnSight stays active, so it can fire again on the next physics step.
 			GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailedTransition",2f);
 
 			if (caughtText)
@@ -87,6 +86,8 @@ public class PlayerDetected : MonoBehaviour {
 			}
 
 			parentEnemyObject.GetComponent<EnemyAI_Alternate>().RunToPoint (runOnSightTarget);
+			// Deactivated like the other types, so it fires once and not every physics step.
+			gameObject.SetActive(false);
 		}
 	}
 

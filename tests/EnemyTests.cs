@@ -48,6 +48,7 @@ public class EnemyTests : HostTest
         Play(1);
         Do("send RunVision OnTriggerEnter Player", "wait 0.1");
         Assert.True(Obj("CaughtText").activeSelf);
+        Assert.False(Obj("RunVision").activeSelf);
         Assert.Same(Obj("RunPoint").transform, Get<AICharacterControl>("Runner").target);
         Do("wait 1.5");
         Assert.False(Shown("LevelFailedPanel"));
@@ -86,15 +87,18 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void G8_GuardWithAWeaponEquipsItAndSwingsFacingThePlayer()
+    public void G8_OptimizedArmedGuardDetectedAtStartEquipsAndSwingsFacingThePlayer()
     {
-        var gm = Play(1);
+        var gm = Level(1);
         var guard = Guard("Guard2");
         var animator = guard.GetComponent<Animator>();
+        guard.Optimized_AI = EnemyAI_Alternate.OPTIMIZED_AI.YES;
+        guard.NPCState = EnemyAI_Alternate.NPC_STATE.Player_Detected;
+        gm.player.transform.position = new Vector3(-10, 0, 12);
+        Do("wait 0.02");
         Assert.True(Obj("Sword").activeSelf);
         Assert.Equal(1.2f, guard.nma.stoppingDistance);
-        gm.player.transform.position = new Vector3(-10, 0, 12);
-        Do("send Guard2 PlayerDetected", "wait 2.1");
+        Do("wait 2.1");
         Assert.True(animator.GetBool("SwordSlashA"));
         Assert.False(animator.GetBool("SwordSlashB"));
         Near(new Vector3(0, 0, 1), guard.transform.forward);
@@ -117,7 +121,10 @@ public class EnemyTests : HostTest
         Assert.True(Vector3.Distance(guard.transform.position, gm.player.transform.position) < 1f);
         Assert.True(guard.inFightingStance && guard.GetComponent<Animator>().enabled && guard.GetComponent<Animator>().GetBool("PunchA"));
 
-        Do("send Guard2 PlayerDetected", "send Guard2 IdleWatch");
+        Do("send Guard1 IdleWatch", "send Guard2 PlayerDetected", "send Guard2 IdleWatch", "wait 0.1");
+        guard.GetComponent<Animator>().SetBool("PunchA", false);
+        Do("wait 6");
+        Assert.False(guard.GetComponent<Animator>().GetBool("PunchA"));
         var watcher = Guard("Guard2");
         Assert.Null(watcher.GetComponent<AICharacterControl>().target);
         Assert.Equal(0f, watcher.nma.speed);
@@ -205,14 +212,15 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void G10_LevelFailIfKilledFailsOnlyOnTheKillingHit()
+    public void G10_LevelFailAndPartnersIfKilledWaitForTheKillingHit()
     {
         Play(1);
         Guard("Guard1").SetLevelFailIfKilled(true);
+        Guard("Guard1").alertPartnersAfter = EnemyAI_Alternate.AlertPartnersAfter.Killed;
         Do("send Guard1 GetHit 10", "wait 1.1");
-        Assert.False(Shown("LevelFailedPanel"));
+        Assert.False(Shown("LevelFailedPanel") || Guard("Guard2").playerDetected);
         Do("send Guard1 GetHit 90", "wait 1.1");
-        Assert.True(Shown("LevelFailedPanel"));
+        Assert.True(Shown("LevelFailedPanel") && Guard("Guard2").playerDetected);
     }
 
     [Fact]
