@@ -10,7 +10,7 @@ public class EnemyHealthBarScript : MonoBehaviour {
 	public int health;
     public Transform myTransform;
     public HealthManager hm;
-    public Vector3 guu;
+    public Vector3 healthScale;
 
 
 
@@ -32,8 +32,8 @@ public class EnemyHealthBarScript : MonoBehaviour {
 		if (health > 0)
 		{
             health = hm.health;
-            guu = new Vector3((float)health / (float)maxHealth , 1, 1);
-            myTransform.localScale = guu;
+            healthScale = new Vector3((float)health / maxHealth , 1, 1);
+            myTransform.localScale = healthScale;
 
             myTransform.LookAt(mainCam.transform);
         }
