@@ -118,7 +118,7 @@ public class EnemyAI_Alternate : MonoBehaviour {
     }
 
 
-    private SpriteRenderer[] s;
+    private SpriteRenderer[] spriteRenderers;
 
 
 
@@ -691,14 +691,14 @@ public class EnemyAI_Alternate : MonoBehaviour {
 
 
 
-            s = gameObject.GetComponentsInChildren<SpriteRenderer>();
+            spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
 
-            foreach (SpriteRenderer x in s)
+            foreach (SpriteRenderer spriteRenderer in spriteRenderers)
             {
 
-                if (x.transform.name == "radarSprite")
+                if (spriteRenderer.transform.name == "radarSprite")
                 {
-                    x.transform.gameObject.SetActive(false);
+                    spriteRenderer.transform.gameObject.SetActive(false);
                 }
             }
 
