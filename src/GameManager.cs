@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour{
 			miniMapCam.GetComponent<miniCameraScript> ().camera = horseCam.GetComponentInChildren<Camera> ().transform;
 			miniMapCam.GetComponent<miniCameraScript> ().MiniMapTarget = currentHorse.transform.Find ("minimapTarget_Horse");
 			miniMapCam.GetComponent<Radar>().helpTransform = HorseHelpTransform;
-		} else if (!val) {
+		} else {
 			player.SetActive (true);
 			playerCam.SetActive (true);
 			uicontroller.OnFootUI.SetActive (true);
