@@ -26,8 +26,8 @@ public class HorseRide : MonoBehaviour {
 		gameObject.GetComponent<Rigidbody> ().isKinematic =!val;
 		rider.SetActive (val);
 		MonoBehaviour[] horseScripts = GetComponents<MonoBehaviour> ();
-		foreach (MonoBehaviour scripts in horseScripts) {
-			scripts.enabled = val;
+		foreach (MonoBehaviour script in horseScripts) {
+			script.enabled = val;
 		}
 	}
 
